@@ -5,9 +5,9 @@ using Facebook;
 namespace MyCrossAdPlugin{
 	public class GameConfigLoader : MonoBehaviour {
 		/// <summary>
-		/// Remote JSON that is deserialized into GameConfig.
+		/// Remote JSON that is deserialized into GameConfig; the host points it at its config server.
 		/// </summary>
-		private static string url= "https://config.example/com.solrovex.adventure.json";
+		public static string url= "https://config.example/com.solrovex.adventure.json";
 		private static bool init= false;
 		private static bool isDownloading= false;
 		private static System.Action<GameConfig> onFinishCallback;

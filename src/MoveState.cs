@@ -1,0 +1,8 @@
+public enum MoveState
+{
+    STOP,
+    MOVING_LEFT,
+    MOVING_RIGHT,
+    FALLING,
+    UPPING
+}

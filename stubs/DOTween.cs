@@ -1,0 +1,25 @@
+// Stand-in for DOTween: sequences of intervals that call back on the engine's scaled time.
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    public static class DOTween
+    {
+        public static Sequence Sequence() { return new Sequence(); }
+    }
+
+    public class Sequence
+    {
+        float duration;
+
+        public Sequence AppendInterval(float interval) { duration += interval; return this; }
+
+        public Sequence OnComplete(TweenCallback action)
+        {
+            Engine.Schedule(null, null, duration, 0, () => action());
+            return this;
+        }
+    }
+}

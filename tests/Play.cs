@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using MyCrossAdPlugin;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Drives the example's scenes and commands; output is what Debug.Log printed. The config is
+/// downloaded once per process, here, as the game does.
+/// </summary>
+static class Play
+{
+    public static readonly bool ConfigFlagAfterDownload;
+
+    [ModuleInitializer]
+    internal static void OwnPrefs()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+    }
+
+    static Play()
+    {
+        Scenes.Setup(null);
+        Load("Home");
+        ConfigFlagAfterDownload = GameConfigLoader.IsTodayConfigLoaded();
+    }
+
+    /// <summary>Loads a scene afresh, as a new launch would find it; the config stays.</summary>
+    public static string Load(string scene)
+    {
+        Time.timeScale = 1;
+        FB.IsLoggedIn = false;
+        BPNetworkUtils.IsNetworkAvailable = true;
+        GoogleAnalyticManager.Instance.events.Clear();
+        foreach (var type in new[] { typeof(SoundManager), typeof(CrossAdsManager) })
+            foreach (Component c in UnityEngine.Object.FindObjectsOfType(type)) UnityEngine.Object.Destroy(c.gameObject);
+        return Capture(() => { Engine.LoadScene(scene); Engine.Frame(); });
+    }
+
+    public static string Run(params string[] commands)
+    {
+        return Capture(() => { foreach (var c in commands) Program.Command(c); });
+    }
+
+    static string Capture(Action action)
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
+}
