@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using MyCrossAdPlugin;
@@ -29,11 +30,11 @@ static class Play
     }
 
     /// <summary>Loads a scene afresh, as a new launch would find it; the config stays.</summary>
-    public static string Load(string scene)
+    public static string Load(string scene, bool online = true)
     {
         Time.timeScale = 1;
         FB.IsLoggedIn = false;
-        BPNetworkUtils.IsNetworkAvailable = true;
+        BPNetworkUtils.IsNetworkAvailable = online;
         GoogleAnalyticManager.Instance.events.Clear();
         foreach (var type in new[] { typeof(SoundManager), typeof(CrossAdsManager) })
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(type)) UnityEngine.Object.Destroy(c.gameObject);
@@ -43,6 +44,23 @@ static class Play
     public static string Run(params string[] commands)
     {
         return Capture(() => { foreach (var c in commands) Program.Command(c); });
+    }
+
+    /// <summary>Runs the example as a user would: the scene, then the commands on its input.</summary>
+    public static string Example(string scene, string input)
+    {
+        var start = new ProcessStartInfo("dotnet", "Example.dll " + scene)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            WorkingDirectory = AppContext.BaseDirectory
+        };
+        using (var process = Process.Start(start))
+        {
+            process.StandardInput.Write(input);
+            process.StandardInput.Close();
+            return process.StandardOutput.ReadToEnd();
+        }
     }
 
     static string Capture(Action action)

@@ -92,13 +92,13 @@ namespace MyCrossAdPlugin{
 				return;
 			}
 			GameConfig gameConfig= GameConfigLoader.Instance.gameConfig;
-			// A missing config does not return here; it sets the flag but loads nothing, so a
-			// later call stays blocked until HideFloatAd.
 			if (gameConfig != null && !gameConfig.crossAdConfig.enableFloatAd) {
 				return;
 			}
-			isFloatAdShowed= true;
+			// The flag is set only when an ad loads, so a call made before the config arrives
+			// does not block the one made after.
 			if (BPNetworkUtils.IsNetworkAvailable && gameConfig != null) {
+				isFloatAdShowed= true;
 				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.FloatAd, "Show");
 				floatAdPos.SetFloadAdPos(atPos);
 				LoadAd(gameConfig.crossAdConfig, true, false, false);
@@ -156,33 +156,41 @@ namespace MyCrossAdPlugin{
 		}
 
 		public void OnExitAdClick() {
-			// By the time of a click, exitAdIndex has already advanced past the ad shown.
 			if (crossAdsConfig != null && exitAdIndex < crossAdsConfig.adsList.Length) {
-				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.ExitAd, string.Format("{0}_Click", crossAdsConfig.adsList[exitAdIndex].adsTitle));
-				Application.OpenURL(crossAdsConfig.adsList[exitAdIndex].adsUrl);
+				AdsItem shownAd= crossAdsConfig.adsList[ShownIndex(exitAdIndex)];
+				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.ExitAd, string.Format("{0}_Click", shownAd.adsTitle));
+				Application.OpenURL(shownAd.adsUrl);
 			}
 		}
 
 		private void SequenceShowFloatAds() {
 			if (crossAdsConfig != null) {
 				AdsItem adsItem= crossAdsConfig.adsList[floatAdIndex];
-				// floatAdIndex is advanced in the download callback, while adsUrl is set at once
-				// from the item being loaded.
+				// floatAdIndex and adsUrl change in the download callback, once the image is shown.
 				StartCoroutine(BPNetworkUtils.DownloadImage(adsIcon, adsItem.floatAdsImageUrl, () => {
 					floatAds.SetActive(true);
+					adsUrl = adsItem.adsUrl;
 					floatAdIndex++;
 					if (floatAdIndex >= crossAdsConfig.adsList.Length) {
 						floatAdIndex= 0;
 					}
 				}));
-				adsUrl = adsItem.adsUrl;
 			}
+		}
+
+		// The download callbacks advance an index past the ad they show, wrapping to 0.
+		private int ShownIndex(int nextIndex) {
+			return (nextIndex + crossAdsConfig.adsList.Length - 1) % crossAdsConfig.adsList.Length;
 		}
 
 		private void ShowCrossAdsList() {
 			// Hides the panel when the config has no ads.
 			moreAd.SetActive(crossAdsConfig.adsList.Length > 0);
 
+			// The items of an earlier opening go, so each ad is listed once.
+			foreach (Transform oldItem in crossAdsGrid.transform) {
+				Destroy(oldItem.gameObject);
+			}
 			for (int i= 0; i < crossAdsConfig.adsList.Length; i++) {
 				var curAdsItem= crossAdsConfig.adsList[i];
 				// Items are created on every call and parented under the grid; repositionNow lays
@@ -216,8 +224,8 @@ namespace MyCrossAdPlugin{
 
 		public void OnClickFloatAds() {
 			if (floatAdIndex < crossAdsConfig.adsList.Length) {
-				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.FloatAd, string.Format("{0}_Click", crossAdsConfig.adsList[floatAdIndex].adsTitle));
-				Application.OpenURL(crossAdsConfig.adsList[floatAdIndex].adsUrl);
+				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.FloatAd, string.Format("{0}_Click", crossAdsConfig.adsList[ShownIndex(floatAdIndex)].adsTitle));
+				Application.OpenURL(adsUrl);
 			}
 		}
 
