@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -63,7 +64,10 @@ public static class Program
                 : c is UILabel l ? "text \"" + l.text + "\""
                 : c is UITexture t ? "texture " + (t.mainTexture ? t.mainTexture.name : "none")
                 : c is tk2dBaseSprite k ? "sprite " + k.spriteName + " scale " + k.scale + " at " + c.transform.position
+                    + (c.GetComponent<Rigidbody2D>() is Rigidbody2D body ? " moving " + body.velocity : "")
+                : c is Player player ? "keys" + string.Concat(typeof(Player).GetFields().Where(f => f.DeclaringType == typeof(Player) && (bool)f.GetValue(player)).Select(f => " " + f.Name))
                 : c is tk2dTextMesh m ? "text \"" + m.text + "\""
+                : c is UIPopupList list ? "list " + string.Join("|", list.items) + ", chosen " + list.value
                 : c is Camera cam ? "camera " + cam.backgroundColor + " at " + c.transform.position
                 : null;
             if (shown == null) continue;

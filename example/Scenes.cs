@@ -1,3 +1,4 @@
+using System.Linq;
 using Holoville.HOTween.Path;
 using MyCrossAdPlugin;
 using UnityEngine;
@@ -8,6 +9,7 @@ using UnityEngine;
 public static class Scenes
 {
     static bool registered;
+    static Transform[] levelPrefabs;
 
     /// <summary>Points the config loader at configUrl, else at the local config server.</summary>
     public static void Setup(string configUrl)
@@ -17,6 +19,7 @@ public static class Scenes
         registered = true;
         Prefabs();
         Engine.Register("Home", Home);
+        for (int level = 1; level <= 9; level++) Engine.Register("Level" + level, Level);
         Engine.Register("CrossAdsTest", () => Add<CrossAdsTest>("CrossAdsTest"));
     }
 
@@ -99,5 +102,80 @@ public static class Scenes
         var home = Add<HomeManager>("HomeManager");
         home.toggleMusic = Sprite("MusicButton", home.transform, "music_on");
         home.toggleSound = Sprite("SoundButton", home.transform, "sound_on");
+        var panel = Obj("PlayPanel", home.transform, false);
+        Sprite("NewGameButton", panel.transform, "button_new_game");
+        Sprite("ContinueButton", panel.transform, "button_continue");
+        Sprite("PlayButton", home.transform, "button_play").gameObject.AddComponent<UIButtonActivate>().target = panel;
+        foreach (var name in new[] { "Facebook", "Share", "GooglePlus", "Twitter", "Rate", "More" })
+            Sprite(name + "Button", home.transform, "button_" + name.ToLower());
+        var localization = Add<Localization>("Localization");
+        localization.languages = new[] { new TextAsset { name = "English" }, null, new TextAsset { name = "Vietnamese" } };
+        localization.currentLanguage = "English";
+        Add<UIPopupList>("LanguageList", home.transform).gameObject.AddComponent<LanguageSelection>();
+    }
+
+    static T Tk2d<T>(string name, Transform parent, string sprite, bool active = true) where T : tk2dBaseSprite, new()
+    {
+        var s = Add<T>(name, parent, active);
+        s.SetSprite(sprite);
+        return s;
+    }
+
+    static tk2dTextMesh Text(string name, Transform parent, string text)
+    {
+        var t = Add<tk2dTextMesh>(name, parent);
+        t.text = text;
+        return t;
+    }
+
+    static void Level()
+    {
+        var gm = Add<GameManager>("GameManager");
+        gm.Player = Tk2d<tk2dSprite>("Player", null, "player").gameObject.AddComponent<Player>();
+        gm.PlayerTween = gm.Player.gameObject.AddComponent<PlayerTween>();
+
+        var hud = Add<HudManager>("Hud");
+        var h = hud.transform;
+        hud.spriteLeft = Tk2d<tk2dSlicedSprite>("Left", h, "control_left");
+        hud.spriteRight = Tk2d<tk2dSlicedSprite>("Right", h, "control_right");
+        hud.spriteJump = Tk2d<tk2dSlicedSprite>("Jump", h, "control_circle");
+        hud.spriteFire = Tk2d<tk2dSlicedSprite>("Fire", h, "control_circle_fire");
+        hud.buttonFire = hud.spriteFire.gameObject;
+        hud.spriteDown = Tk2d<tk2dSlicedSprite>("Down", h, "control_circle_down");
+        hud.buttonDown = hud.spriteDown.gameObject.AddComponent<tk2dUIItem>();
+        hud.hand = Tk2d<tk2dSprite>("Hand", h, "hand", false).gameObject;
+        hud.score = Text("Score", h, "Score 0");
+        hud.coin = Text("Coin", h, "0");
+        hud.life = Text("Life", h, "6");
+        hud.cam = Add<Camera>("HudCamera", h);
+        Add<VCDPadBase>("dpad");
+
+        var follow = Add<CameraFollow>("MainCamera");
+        follow.gameObject.AddComponent<Camera>();
+        follow.maxXAndY = new Vector2(100, 10);
+
+        var map = Add<MapManager>("Map");
+        map.background = Tk2d<tk2dSprite>("Background", map.transform, "background").gameObject;
+        map.cameraMinXAndY = new Vector2(200, -20);
+        map.cameraMaxXAndY = new Vector2(220, -20);
+        map.startInEntry = Add<EntryPipe>("BonusEntry", map.transform);
+        map.startInEntry.transform.position = new Vector3(200, -15, 0);
+        map.returnOutEntry = Add<EntryPipe>("ReturnPipe", map.transform);
+        map.returnOutEntry.transform.position = new Vector3(60, 0, 0);
+
+        Enemy("PathEnemy").AddComponent<HOPath>().Points = new[] { new Vector3(10, 0, 0), new Vector3(20, 0, 0) };
+        Enemy("Enemy").GetComponent<Movement>().moveByPath = false;
+
+        levelPrefabs = levelPrefabs ?? new[] { "Coin", "Mushroom", "Bullet" }.Select(n => Resources.Add(null, Obj(n)).transform).ToArray();
+        Add<PrefabManager>("PrefabManager").prefabReferences = levelPrefabs;
+    }
+
+    static GameObject Enemy(string name)
+    {
+        var enemy = Tk2d<tk2dSprite>(name, null, "enemy").gameObject;
+        enemy.AddComponent<Rigidbody2D>();
+        enemy.AddComponent<Collider2D>();
+        enemy.AddComponent<Movement>().moveByPath = true;
+        return enemy;
     }
 }

@@ -54,13 +54,11 @@ public class HomeManager : BaseUIManager
     }
 
     /// <summary>
-    /// Wipes progress for a fresh run. Only the last life save counts, so the run starts with 1
-    /// life, not 6.
+    /// Wipes progress for a fresh run, which starts with 6 lives.
     /// </summary>
     public static void ResetAllGame()
     {
         PrefManager.SaveCurrentLife(6);
-        PrefManager.SaveCurrentLife(1);
         PrefManager.SaveCurrentCoin(0);
         PrefManager.SaveCurrentScore(0);
         PrefManager.SaveCurrentCheckPoint(1);

@@ -35,10 +35,11 @@ static class Play
         Time.timeScale = 1;
         FB.IsLoggedIn = false;
         BPNetworkUtils.IsNetworkAvailable = online;
-        GoogleAnalyticManager.Instance.events.Clear();
         foreach (var type in new[] { typeof(SoundManager), typeof(CrossAdsManager) })
             foreach (Component c in UnityEngine.Object.FindObjectsOfType(type)) UnityEngine.Object.Destroy(c.gameObject);
-        return Capture(() => { Engine.LoadScene(scene); Engine.Frame(); });
+        var log = Capture(() => { Engine.LoadScene(scene); Engine.Frame(); });
+        GoogleAnalyticManager.Instance.events.Clear();
+        return log;
     }
 
     public static string Run(params string[] commands)
