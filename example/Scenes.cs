@@ -8,15 +8,12 @@ using UnityEngine;
 /// </summary>
 public static class Scenes
 {
-    static bool registered;
     static Transform[] levelPrefabs;
 
     /// <summary>Points the config loader at configUrl, else at the local config server.</summary>
     public static void Setup(string configUrl)
     {
         GameConfigLoader.url = configUrl ?? ConfigServer.Start() + "com.solrovex.adventure.json";
-        if (registered) return;
-        registered = true;
         Prefabs();
         Engine.Register("Home", Home);
         for (int level = 1; level <= 9; level++) Engine.Register("Level" + level, Level);

@@ -78,12 +78,11 @@ namespace UnityEngine
             foreach (var b in Live().ToList().Where(b => !b.awoken)) { b.awoken = true; Call(b, "Awake"); }
         }
 
-        internal static bool Call(object target, string method, object arg = null)
+        internal static void Call(object target, string method, object arg = null)
         {
-            var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-            m?.Invoke(target, arg == null ? null : new[] { arg });
-            return m != null;
+            target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1))
+                ?.Invoke(target, arg == null ? null : new[] { arg });
         }
 
         internal static void Schedule(MonoBehaviour owner, string name, float delay, float repeat, Action act)
@@ -102,7 +101,7 @@ namespace UnityEngine
             r.stack.Push(e);
             r.Step();
             if (!r.done) routines.Add(r);
-            return r.handle;
+            return new Coroutine();
         }
 
         class Timer { public MonoBehaviour owner; public string name; public float at, repeat; public Action act; }
@@ -111,15 +110,13 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public Stack<IEnumerator> stack = new Stack<IEnumerator>();
-            public Coroutine handle = new Coroutine();
             public object wait;
             public float until;
-            public bool done { get { return handle.done; } }
+            public bool done;
 
             public bool Ready()
             {
                 if (wait is WWW w) w.task.Wait(10000);
-                if (wait is Coroutine c) return c.done;
                 return !(wait is WaitForSeconds) || Time.time >= until - 0.0001f;
             }
 
@@ -134,7 +131,7 @@ namespace UnityEngine
                     if (wait is WaitForSeconds s) until = Time.time + s.seconds;
                     return;
                 }
-                handle.done = true;
+                done = true;
             }
         }
     }
@@ -153,7 +150,7 @@ namespace UnityEngine
         {
             var src = original is Component c ? c.gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
-            var copy = Clone(src, null, map);
+            Clone(src, null, map);
             foreach (var k in map.Values.OfType<Component>())
                 for (var t = k.GetType(); t != typeof(Object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -303,7 +300,7 @@ namespace UnityEngine
         public void CancelInvoke(string method) { Engine.Cancel(this, method); }
     }
 
-    public class Coroutine { internal bool done; }
+    public class Coroutine { }
 
     public class WaitForSeconds
     {
@@ -330,7 +327,7 @@ namespace UnityEngine
         public bool isPlaying;
 
         public void Play() { isPlaying = true; Debug.Log("AudioSource plays " + clip.name + (loop ? " (loop)" : "")); }
-        public void Stop() { isPlaying = false; Debug.Log("AudioSource stops " + clip.name); }
+        public void Stop() { isPlaying = false; Debug.Log("AudioSource stops"); }
         public void PlayOneShot(AudioClip clip) { Debug.Log("AudioSource plays " + clip.name + " once"); }
     }
 
@@ -378,7 +375,6 @@ namespace UnityEngine
             catch (Exception e) { error = e.Message; }
         }
 
-        public bool isDone { get { return task.IsCompleted; } }
         public string text { get { return Encoding.UTF8.GetString(bytes ?? new byte[0]); } }
         public Texture2D texture { get { return new Texture2D(0, 0) { name = url, bytes = bytes }; } }
     }
