@@ -166,15 +166,16 @@ namespace MyCrossAdPlugin{
 		private void SequenceShowFloatAds() {
 			if (crossAdsConfig != null) {
 				AdsItem adsItem= crossAdsConfig.adsList[floatAdIndex];
-				// floatAdIndex and adsUrl change in the download callback, once the image is shown.
+				// floatAdIndex is advanced in the download callback, while adsUrl is set at once
+				// from the item being loaded.
 				StartCoroutine(BPNetworkUtils.DownloadImage(adsIcon, adsItem.floatAdsImageUrl, () => {
 					floatAds.SetActive(true);
-					adsUrl = adsItem.adsUrl;
 					floatAdIndex++;
 					if (floatAdIndex >= crossAdsConfig.adsList.Length) {
 						floatAdIndex= 0;
 					}
 				}));
+				adsUrl = adsItem.adsUrl;
 			}
 		}
 
@@ -224,8 +225,9 @@ namespace MyCrossAdPlugin{
 
 		public void OnClickFloatAds() {
 			if (floatAdIndex < crossAdsConfig.adsList.Length) {
-				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.FloatAd, string.Format("{0}_Click", crossAdsConfig.adsList[ShownIndex(floatAdIndex)].adsTitle));
-				Application.OpenURL(adsUrl);
+				AdsItem shownAd= crossAdsConfig.adsList[ShownIndex(floatAdIndex)];
+				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.FloatAd, string.Format("{0}_Click", shownAd.adsTitle));
+				Application.OpenURL(shownAd.adsUrl);
 			}
 		}
 
