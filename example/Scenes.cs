@@ -85,7 +85,8 @@ public static class Scenes
         ads.exitAd = Obj("ExitAd", t, false);
         ads.exitAdImg = Add<UITexture>("ExitAdImg", ads.exitAd.transform);
         ads.playExitAdButton = Sprite("PlayExitAdButton", ads.exitAd.transform, "button_play").gameObject;
-        ads.LoadingInfo = Label("LoadingInfo", ads.exitAd.transform, "Loading...").gameObject;
+        ads.LoadingInfo = Label("LoadingInfo", t, "Loading...").gameObject;
+        ads.LoadingInfo.SetActive(false);
         ads.quitPopup = Obj("QuitPopup", t, false);
         Label("QuitMessage", ads.quitPopup.transform, "Do you want to quit?");
         Sprite("QuitYesButton", ads.quitPopup.transform, "button_yes");

@@ -21,6 +21,7 @@ public class Movement : MonoBehaviour
     private Holoville.HOTween.Tweener tweener;
     private Rigidbody2D mRigidBody2D;
     private float duration;
+    private Sequence flipSequence;
 
     void Awake()
     {
@@ -50,8 +51,8 @@ public class Movement : MonoBehaviour
     private void FlipX()
     {
         // This calls itself again on each completion so the sprite flips in step with each yoyo
-        // leg. The chain is never stopped, including by StopTween.
-        DG.Tweening.DOTween.Sequence().AppendInterval(duration).OnComplete(() =>
+        // leg, until StopTween or OnDestroy kills the chain.
+        flipSequence = DG.Tweening.DOTween.Sequence().AppendInterval(duration).OnComplete(() =>
         {
             movingLeft = !movingLeft;
             if (movingLeft)
@@ -159,5 +160,14 @@ public class Movement : MonoBehaviour
     {
         // This assumes StartMovingByPath has already run; otherwise tweener is null.
         tweener.Pause();
+        flipSequence.Kill();
+    }
+
+    void OnDestroy()
+    {
+        if (flipSequence != null)
+        {
+            flipSequence.Kill();
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for DOTween: sequences of intervals that call back on the engine's scaled time.
+// Stand-in for DOTween: sequences of intervals that call back on the engine's scaled time, unless killed.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -13,13 +13,16 @@ namespace DG.Tweening
     public class Sequence
     {
         float duration;
+        bool killed;
 
         public Sequence AppendInterval(float interval) { duration += interval; return this; }
 
         public Sequence OnComplete(TweenCallback action)
         {
-            Engine.Schedule(null, null, duration, 0, () => action());
+            Engine.Schedule(null, null, duration, 0, () => { if (!killed) action(); });
             return this;
         }
+
+        public void Kill() { killed = true; }
     }
 }

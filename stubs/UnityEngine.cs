@@ -196,7 +196,7 @@ namespace UnityEngine
             var go = (GameObject)o;
             Engine.objects.Remove(go);
             go.transform.p?.kids.Remove(go.transform);
-            foreach (var k in go.comps) k.dead = true;
+            foreach (var k in go.comps) { k.dead = true; Engine.Call(k, "OnDestroy"); }
             foreach (var kid in go.transform.kids.ToList()) { kid.p = null; Destroy(kid.gameObject); }
         }
 

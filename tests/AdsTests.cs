@@ -22,6 +22,8 @@ public class AdsTests
 
         GameConfigLoader.SetTodayConfigLoaded(true);
         Assert.DoesNotContain("Downloading", Play.Load("Home"));
+        PlayerPrefs.SetInt("TodayFirstSetConfig", 1); // set on an earlier day
+        Assert.False(GameConfigLoader.IsTodayConfigLoaded());
     }
 
     [Fact]
@@ -35,6 +37,7 @@ public class AdsTests
         Play.Run("wait 0.1");
         Assert.Equal("TopRight", Ads.adsIcon.transform.parent.name);
         Assert.Equal("float1.png", Image(Ads.adsIcon));
+        Assert.False(Ads.LoadingInfo.activeSelf);
         Assert.Contains("OpenURL market://details?id=com.example.rocketfrog", Play.Run("call CrossAdsManager OnClickFloatAds"));
         Assert.Contains("FloatAd Rocket Frog_Click", GoogleAnalyticManager.Instance.events);
         Play.Run("wait 5");
@@ -81,6 +84,7 @@ public class AdsTests
         Assert.Equal(new[] { "Rocket Frog", "Pixel Miner", "Candy Tower" }, items.Select(i => i.title.text));
         Assert.Equal("Dig for gems", items[1].description.text);
         Assert.Equal("icon3.png", Image(items[2].icon));
+        Assert.False(Ads.LoadingInfo.activeSelf);
         Assert.Contains("OpenURL market://details?id=com.example.pixelminer", Play.Run("call 1 OnButtonClick"));
         Assert.Contains("MoreAd Pixel Miner_Click", GoogleAnalyticManager.Instance.events);
         Play.Run("call CrossAdsManager OnMoreAdExit");
@@ -94,7 +98,11 @@ public class AdsTests
         Config.enableMoreAd = false;
         Ads.ShowMoreAds(() => exits++);
         Config.enableMoreAd = true;
-        Assert.Equal(2, exits);
+        var ads = Config.adsList;
+        Config.adsList = new AdsItem[0];
+        Ads.ShowMoreAds(() => exits++);
+        Config.adsList = ads;
+        Assert.Equal(3, exits);
         Assert.False(Ads.moreAd.activeSelf);
     }
 

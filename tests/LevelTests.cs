@@ -150,8 +150,9 @@ public class LevelTests
         Play.Run("wait 5", "call PathEnemy StopMoving");
         Assert.Equal(10.2, path.transform.position.x, 1);
         Assert.Equal(1, path.GetComponent<tk2dSprite>().scale.x);
-        Play.Run("wait 1");
+        Play.Run("wait 5");
         Assert.Equal(10.2, path.transform.position.x, 1);
+        Assert.Equal(1, path.GetComponent<tk2dSprite>().scale.x);
 
         var enemy = GameObject.Find("Enemy").GetComponent<Movement>();
         var body = enemy.GetComponent<Rigidbody2D>();

@@ -72,6 +72,7 @@ namespace MyCrossAdPlugin{
 			// When the list is not shown, the callback runs at once, so callers always get it
 			// exactly once.
 			if (gameConfig != null && gameConfig.crossAdConfig.enableMoreAd
+				&& gameConfig.crossAdConfig.adsList.Length > 0
 				&& BPNetworkUtils.IsNetworkAvailable && !isPopupShowed) {
 				moreAdExitCallback= callback;
 				isPopupShowed= true;
@@ -97,7 +98,7 @@ namespace MyCrossAdPlugin{
 			}
 			// The flag is set only when an ad loads, so a call made before the config arrives
 			// does not block the one made after.
-			if (BPNetworkUtils.IsNetworkAvailable && gameConfig != null) {
+			if (BPNetworkUtils.IsNetworkAvailable && gameConfig != null && gameConfig.crossAdConfig.adsList.Length > 0) {
 				isFloatAdShowed= true;
 				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.FloatAd, "Show");
 				floatAdPos.SetFloadAdPos(atPos);
@@ -133,6 +134,7 @@ namespace MyCrossAdPlugin{
 				adsScroolView.SetActive(true);
 				moreAd.SetActive(true);
 				ShowCrossAdsList();
+				LoadingInfo.SetActive(false);
 				transparent.SetActive(true);
 				GoogleAnalyticManager.Instance.ReportEvent(EventCategory.MoreAd, "Show");
 			}
@@ -170,6 +172,7 @@ namespace MyCrossAdPlugin{
 				// from the item being loaded.
 				StartCoroutine(BPNetworkUtils.DownloadImage(adsIcon, adsItem.floatAdsImageUrl, () => {
 					floatAds.SetActive(true);
+					LoadingInfo.SetActive(false);
 					floatAdIndex++;
 					if (floatAdIndex >= crossAdsConfig.adsList.Length) {
 						floatAdIndex= 0;

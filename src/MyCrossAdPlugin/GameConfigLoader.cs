@@ -36,11 +36,12 @@ namespace MyCrossAdPlugin{
 		}
 
 		public static void SetTodayConfigLoaded(bool loaded) {
-			PlayerPrefs.SetInt("TodayFirstSetConfig", loaded? 1: 0);
+			// The flag holds the day it was set on, so the next day downloads again.
+			PlayerPrefs.SetInt("TodayFirstSetConfig", loaded? (System.DateTime.Today - System.DateTime.MinValue).Days: 0);
 		}
 
 		public static bool IsTodayConfigLoaded() {
-			return PlayerPrefs.GetInt("TodayFirstSetConfig", 0) == 1;
+			return PlayerPrefs.GetInt("TodayFirstSetConfig", 0) == (System.DateTime.Today - System.DateTime.MinValue).Days;
 		}
 
 		private static GameConfigLoader mInstance= null;
@@ -65,8 +66,8 @@ namespace MyCrossAdPlugin{
 			}
 			// Only the latest callback is kept; earlier callers are replaced.
 			onFinishCallback= onConfigLoaded;
-			// init stays true after the first request, even a failed one, so later calls in the
-			// same run only swap the callback.
+			// init stays true after the first request until it fails, so later calls in the same
+			// run only swap the callback.
 			if (!init) {
 				init= true;
 				Instance.DownloadConfig(url);
@@ -84,6 +85,7 @@ namespace MyCrossAdPlugin{
 				isDownloading= false;
 			}, (error) => {
 				isDownloading= false;
+				init= false;
 				BPDebug.LogMessage(error);
 
 			}));
