@@ -37,11 +37,15 @@ namespace MyCrossAdPlugin{
 
 		public static void SetTodayConfigLoaded(bool loaded) {
 			// The flag holds the day it was set on, so the next day downloads again.
-			PlayerPrefs.SetInt("TodayFirstSetConfig", loaded? (System.DateTime.Today - System.DateTime.MinValue).Days: 0);
+			PlayerPrefs.SetInt("TodayFirstSetConfig", loaded? Today: 0);
 		}
 
 		public static bool IsTodayConfigLoaded() {
-			return PlayerPrefs.GetInt("TodayFirstSetConfig", 0) == (System.DateTime.Today - System.DateTime.MinValue).Days;
+			return PlayerPrefs.GetInt("TodayFirstSetConfig", 0) == Today;
+		}
+
+		private static int Today {
+			get { return (System.DateTime.Today - System.DateTime.MinValue).Days; }
 		}
 
 		private static GameConfigLoader mInstance= null;
