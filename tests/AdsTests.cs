@@ -10,7 +10,7 @@ public class AdsTests
     static string Image(UITexture texture) { return texture.mainTexture.name.Split('/').Last(); }
 
     [Fact]
-    public void C1_ConfigArrivesOnceAndKeepsTheDefaultsOfAbsentFields()
+    public void ConfigArrivesOnceAndKeepsTheDefaultsOfAbsentFields()
     {
         Assert.True(Play.ConfigFlagAfterDownload);
         var config = GameConfigLoader.Instance.gameConfig;
@@ -27,7 +27,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void C2_FloatAdShowsOnceTheConfigArrivesRotatesOpensTheShownAdAndHides()
+    public void FloatAdShowsOnceTheConfigArrivesRotatesOpensTheShownAdAndHides()
     {
         var config = GameConfigLoader.Instance.gameConfig;
         GameConfigLoader.Instance.gameConfig = null;
@@ -62,7 +62,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void C3_CrossAdsTestShowsTheAdsOnceTheConfigArrivesAndNothingOffline()
+    public void CrossAdsTestShowsTheAdsOnceTheConfigArrivesAndNothingOffline()
     {
         var shown = Play.Example("CrossAdsTest", "wait 1\nshow\n");
         Assert.Contains("FloatAds/TopRight/FloatIcon: texture http://127.0.0.1:", shown);
@@ -74,7 +74,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void H10_MoreGamesListsEachAdOnceAndCallsBackOnExit()
+    public void MoreGamesListsEachAdOnceAndCallsBackOnExit()
     {
         Play.Load("Home");
         int exits = 0;
@@ -107,7 +107,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void H11_BackKeyShowsTheExitAdsInTurnElseTheQuitPopup()
+    public void BackKeyShowsTheExitAdsInTurnElseTheQuitPopup()
     {
         Play.Load("Home");
         Play.Run("key Escape", "wait 0.1");

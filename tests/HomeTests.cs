@@ -8,7 +8,7 @@ public class HomeTests
     static HomeManager Home { get { return Object.FindObjectOfType<HomeManager>(); } }
 
     [Fact]
-    public void H1_StartHidesStatusBarSetsIconsAndPlaysMusicAfterTheFade()
+    public void StartHidesStatusBarSetsIconsAndPlaysMusicAfterTheFade()
     {
         ApplicationChrome.statusBarState = ApplicationChrome.States.Visible;
         PlayerPrefs.SetInt("MusicMute", 0);
@@ -51,7 +51,7 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void H2_NewGameStartsLevel1WithSixLives()
+    public void NewGameStartsLevel1WithSixLives()
     {
         Play.Load("Home");
         SaveProgress(3, 2, 40, 900, 3);
@@ -61,7 +61,7 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void H3_ContinueLoadsTheSavedLevelAsSaved()
+    public void ContinueLoadsTheSavedLevelAsSaved()
     {
         Play.Load("Home");
         SaveProgress(2, 3, 7, 50, 1);
@@ -71,7 +71,7 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void H4_CheckPointRestartGivesSixLivesOnTheFirstLevelsAndTwoLater()
+    public void CheckPointRestartGivesSixLivesOnTheFirstLevelsAndTwoLater()
     {
         SaveProgress(2, 1, 7, 50, 1);
         HomeManager.ResetAllGameByCheckPoint();
@@ -82,14 +82,14 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void H5_RateOpensTheStore()
+    public void RateOpensTheStore()
     {
         Play.Load("Home");
         Assert.Contains("OpenURL market://details?id=com.solrovex.adventure", Play.Run("call HomeManager OnRateClick"));
     }
 
     [Fact]
-    public void H6_FacebookLogsInThenInvites()
+    public void FacebookLogsInThenInvites()
     {
         Play.Load("Home");
         Play.Run("call HomeManager OnFacebookClick");
@@ -105,7 +105,7 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void H7_ShareShowsSuccessOnlyWhenItWorks()
+    public void ShareShowsSuccessOnlyWhenItWorks()
     {
         Play.Load("Home");
         Play.Run("call HomeManager ShareScreenShot");
@@ -117,7 +117,7 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void H8_GooglePlusAndTwitterReportTheirClicks()
+    public void GooglePlusAndTwitterReportTheirClicks()
     {
         Play.Load("Home");
         Play.Run("call HomeManager OnGooglePlusClick", "call HomeManager OnTweeterClick");
@@ -125,7 +125,7 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void H9_SoundAndMusicTogglesAreSavedAndSilence()
+    public void SoundAndMusicTogglesAreSavedAndSilence()
     {
         PlayerPrefs.SetInt("MusicMute", 0);
         PlayerPrefs.SetInt("SoundMute", 0);
@@ -143,7 +143,7 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void U1_ButtonActivateSetsItsTargetToItsState()
+    public void ButtonActivateSetsItsTargetToItsState()
     {
         Play.Load("Home");
         var panel = Object.FindObjectOfType<UIButtonActivate>().target;
@@ -154,7 +154,7 @@ public class HomeMenuTests
     }
 
     [Fact]
-    public void U2_LanguageSelectionListsTheLanguagesAndChoosesOne()
+    public void LanguageSelectionListsTheLanguagesAndChoosesOne()
     {
         Play.Load("Home");
         var list = Object.FindObjectOfType<UIPopupList>();

@@ -23,7 +23,7 @@ public class LevelTests
     static string[] Sprites() { return new[] { Hud.spriteDown.spriteName, Hud.spriteJump.spriteName, Hud.spriteFire.spriteName }; }
 
     [Fact]
-    public void L1_DPadSetsLeftOrRight()
+    public void DPadSetsLeftOrRight()
     {
         Play.Load("Level1");
         Assert.Equal("L", DPad(true, true));
@@ -35,7 +35,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L2_ButtonsPulseTheirDownFlagsAndHoldUntilRelease()
+    public void ButtonsPulseTheirDownFlagsAndHoldUntilRelease()
     {
         Play.Load("Level1");
         Hud.OnDownDown();
@@ -59,7 +59,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L3_ReplayGoesOnAfterAWinElseRepeatsTheLevel()
+    public void ReplayGoesOnAfterAWinElseRepeatsTheLevel()
     {
         Play.Load("Level2");
         PrefManager.SaveCurrentLevel(2);
@@ -74,7 +74,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L4_PauseStopsGameTimeUntilItsButton()
+    public void PauseStopsGameTimeUntilItsButton()
     {
         Play.Load("Level1");
         var enemy = GameObject.Find("PathEnemy").transform;
@@ -94,7 +94,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L5_HudShowsTextsFireButtonAndBlinksTheHand()
+    public void HudShowsTextsFireButtonAndBlinksTheHand()
     {
         Play.Load("Level1");
         Hud.UpdateScore(120);
@@ -115,7 +115,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L6_MapSwitchMovesThePlayerAndTheCameraLimits()
+    public void MapSwitchMovesThePlayerAndTheCameraLimits()
     {
         Play.Load("Level1");
         var map = Object.FindObjectOfType<MapManager>();
@@ -138,7 +138,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L7_EnemiesMoveByPathOrByVelocity()
+    public void EnemiesMoveByPathOrByVelocity()
     {
         Play.Load("Level1");
         var path = GameObject.Find("PathEnemy");
@@ -177,7 +177,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L8_PrefabsAreRegisteredOnceByName()
+    public void PrefabsAreRegisteredOnceByName()
     {
         Play.Load("Level1");
         Play.Load("Level2");
