@@ -31,7 +31,7 @@ public class Movement : MonoBehaviour
 
         if (moveByPath)
         {
-            movePath = (HOPath)GetComponent<HOPath>();
+            movePath = GetComponent<HOPath>();
 
         }
         mRigidBody2D = GetComponent<Rigidbody2D>();

@@ -107,15 +107,14 @@ namespace MyCrossAdPlugin{
 		}
 
 		private UITexture CloneTexture(Texture2D inTex) {
-			Texture2D tmpTexture = inTex as Texture2D;
-			Texture2D newtexColor = new Texture2D (tmpTexture.width, tmpTexture.height);
+			Texture2D newtexColor = new Texture2D (inTex.width, inTex.height);
 			
-			Color[] colorData = tmpTexture.GetPixels (0, 0, tmpTexture.width, tmpTexture.height);
+			Color[] colorData = inTex.GetPixels (0, 0, inTex.width, inTex.height);
 			newtexColor.SetPixels (colorData);
 			newtexColor.Apply ();
 			
 			UITexture tempImage = new UITexture();
-			tempImage.mainTexture = (Texture)(newtexColor);
+			tempImage.mainTexture = newtexColor;
 			return tempImage;
 		}
 		
