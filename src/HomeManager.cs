@@ -30,7 +30,7 @@ public class HomeManager : BaseUIManager
 
         OneSignal.Init("YOUR_ONESIGNAL_APP_ID", "YOUR_GOOGLE_PROJECT_NUMBER", HandleNotification);
         OneSignal.EnableInAppAlertNotification(false);
-        global::MoneyAd.AdManager.Instance.Init(4, false, true);
+        MoneyAd.AdManager.Instance.Init(4, false, true);
         // The music starts only in the Show callback, so it begins after the menu has appeared.
         Show(() =>
         {
