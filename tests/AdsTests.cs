@@ -29,6 +29,7 @@ public class AdsTests
     [Fact]
     public void FloatAdShowsOnceTheConfigArrivesRotatesOpensTheShownAdAndHides()
     {
+        Play.Load("Home");
         var config = GameConfigLoader.Instance.gameConfig;
         GameConfigLoader.Instance.gameConfig = null;
         Play.Load("Home");

@@ -8,6 +8,16 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+/// <summary>The tests keep their own PlayerPrefs file from the start, before Play loads a scene.</summary>
+static class TestPrefs
+{
+    [ModuleInitializer]
+    internal static void Own()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+    }
+}
+
 /// <summary>
 /// Drives the example's scenes and commands; output is what Debug.Log printed. The config is
 /// downloaded once per process, here, as the game does.
@@ -15,12 +25,6 @@ using Xunit;
 static class Play
 {
     public static readonly bool ConfigFlagAfterDownload;
-
-    [ModuleInitializer]
-    internal static void OwnPrefs()
-    {
-        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-    }
 
     static Play()
     {
